@@ -1,0 +1,164 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One expandable row of the skill list. The animator's "click" bool holds its open or closed
+/// state.
+/// </summary>
+public class MaharatItems : MonoBehaviour
+{
+    public int id;
+    public GameObject AllVideo;
+    public GameObject videoItems;
+    public GameObject Lesson;
+    public Text maintext;
+    public Animator animator;
+    public TMP_Text errorText;
+
+    FaslOfBooks fasl;
+    public GameObject BuyImage;
+    public PayeTahsili paye;
+    Book tempbook;
+    public List<SubSetSkill> NameOfKharid;
+
+    void OnEnable()
+    {
+    }
+
+    void Update()
+    {
+    }
+
+    /// <summary>
+    /// Opening clears paye and fetches again. Closing destroys the spawned rows and hides Lesson.
+    /// </summary>
+    public void Click()
+    {
+        if (animator.GetBool("click") == false)
+        {
+            animator.SetBool("click", true);
+            // paye is cleared before the fetch so books from a row opened earlier are not kept
+            // alongside the new ones.
+            paye.books.Clear();
+            paye.name = "";
+             StartCoroutine(GetGradeInfos(id.ToString()));
+        }
+        else if (animator.GetBool("click") == true)
+        {
+            animator.SetBool("click", false);
+            // Destroy takes effect at the end of the frame, so childCount stays fixed during this
+            // loop and every child is reached.
+            for (int i = 0; i < Lesson.transform.childCount; i++)
+            {
+                Destroy(Lesson.transform.GetChild(i).gameObject);
+            }
+
+            Lesson.SetActive(false);
+        }
+    }
+
+
+
+    /// <summary>
+    /// Waits for the service callback, then spawns one SkillsType row per book in paye.
+    /// </summary>
+    public IEnumerator GetGradeInfos(string grade)
+    {
+        bool isDone = false;
+        errorText.text = "در حال دریافت";
+        errorText.color = Color.blue;
+        // A reply without "GradeName" still sets isDone, so the wait below ends with no books and
+        // no rows are built.
+        Action<string> response = getgrade =>
+        {
+            if (getgrade.Contains("GradeName"))
+            {
+
+                var allData = SimpleJSON.JSON.Parse(getgrade) as SimpleJSON.JSONArray;
+                if (allData.Count > 0)
+                {
+                    // Only the first element of the returned array is read; any further elements
+                    // are ignored.
+                    paye.name = (string)allData[0]["GradeName"];
+
+                    for (int i = 0; i < allData[0]["Books"].Count; i++)
+                    {
+                        List<FaslOfBooks> temOftFasl = new List<FaslOfBooks>(allData[0]["Books"][i]["BookChapters"].Count);
+                        for (int j = 0; j < allData[0]["Books"][i]["BookChapters"].Count; j++)
+                        {
+
+                            string chapterName = Fa.faConvert((string)allData[0]["Books"][i]["BookChapters"][j]["ChapterName"]);
+                            string imageUrl = (string)allData[0]["Books"][i]["BookChapters"][j]["ChapterImageUrl"];
+                            string imagesavename = (string)allData[0]["Books"][i]["BookChapters"][j]["ChapterSaveImageName"];
+                            List<Video> a = new List<Video>(allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count);
+                            for (int k = 0; k < allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count; k++)
+                            {
+                                Video videos = new Video((string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoName"],
+                               (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoURL"],
+                               (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["duration"], (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoID"], (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["IsFree"]);
+                                a.Add(videos);
+                            }
+                            fasl = new FaslOfBooks(chapterName, imageUrl, imagesavename, a);
+                            temOftFasl.Add(fasl);
+
+                        }
+                        tempbook = new Book((int)allData[0]["Books"][i]["BookID"], (string)allData[0]["Books"][i]["BookName"], temOftFasl, (string)allData[0]["Books"][i]["BookImageURL"], (string)allData[0]["Books"][i]["IndexImageURL"],(string)allData[0]["Books"][i]["SaveImageName"]);
+                        paye.books.Add(tempbook);
+                        Debug.Log(GameManager.instance.SkillPayeTahsili.skills[i].subSkill.FindIndex((SubSetSkill c) => c.skillId == paye.books[i].bookId));
+                    }
+                    // Publishes the filled paye on the shared skill panel.
+                    GameManager.instance.SkillPayeTahsili.paye = paye;
+                    isDone = true;
+                }
+            }
+            else
+                isDone = true;
+        };
+
+
+        StartCoroutine(GameManager.instance.web.GetSkillInfos(id.ToString(), "https://apiv2.learnhub.example/api/Education/GetSkillInfoes?", response, errorText));
+
+        // Rows are built only after the callback has filled paye.books.
+        yield return new WaitUntil(() => isDone == true);
+
+        for (int i = 0; i < paye.books.Count; i++)
+        {
+            SkillsType ojVideo = Instantiate(videoItems, Lesson.transform).GetComponent<SkillsType>();
+            ojVideo.name.text = Fa.faConvert(paye.books[i].name);
+            ojVideo.urlImageJeld = paye.books[i].ImageBookJeld;
+            ojVideo.VideoGameObject = AllVideo;
+            ojVideo.book = paye.books[i];
+            ojVideo.id = paye.books[i].bookId;
+            // The grade is stored under "grade", the same PlayerPrefs key that MainMenuBtn and
+            // PayMents write.
+            GameManager.instance.userdata.grade = id.ToString();
+            PlayerPrefs.SetString("grade", GameManager.instance.userdata.grade);
+            // A book is marked bought when its bookId matches the skillId of any entry in
+            // NameOfKharid. MaharatPanel fills that list with subskills whose isBuy is "True".
+            for (int j = 0; j < NameOfKharid.Count; j++)
+            {
+                if (paye.books[i].bookId == NameOfKharid[j].skillId)
+                {
+                    ojVideo.BuyImage.SetActive(true);
+                }
+            }
+            StartCoroutine(downloadimage(ojVideo));
+            StopCoroutine(downloadimage(ojVideo));
+        }
+
+        Lesson.SetActive(true);
+    }
+
+    /// <summary>
+    /// Each row waits half a second before its cover download starts.
+    /// </summary>
+    IEnumerator downloadimage(SkillsType skill)
+    {
+        yield return new WaitForSeconds(0.5f);
+        skill.DownloadJeld();
+    }
+}

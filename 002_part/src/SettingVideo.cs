@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// This component has no fields or behaviour.
+/// </summary>
+public class SettingVideo : MonoBehaviour
+{
+
+}
