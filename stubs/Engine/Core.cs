@@ -134,8 +134,8 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent)
         {
-            if (parentTransform != null) parentTransform.children.Remove(this);
-            else Engine.roots.Remove(gameObject);
+            if (parentTransform != null) parentTransform.children.RemoveAll(t => ReferenceEquals(t, this));
+            else Engine.roots.RemoveAll(g => ReferenceEquals(g, gameObject));
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this);
             else Engine.roots.Add(gameObject);
@@ -145,7 +145,7 @@ namespace UnityEngine
         {
             var list = parentTransform != null ? parentTransform.children : null;
             if (list == null) return;
-            list.Remove(this);
+            list.RemoveAll(t => ReferenceEquals(t, this));
             list.Insert(0, this);
         }
     }
@@ -167,7 +167,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal bool awoken, started;
+        [NonSerialized] internal bool awoken, started, live;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -226,7 +226,7 @@ namespace UnityEngine
         static int pendingScene = -1;
         internal static Scene activeScene;
 
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
         public static float FrameStep = 0.02f;
         public static IReadOnlyList<GameObject> Roots => roots;
 
@@ -353,18 +353,15 @@ namespace UnityEngine
             if (c is MonoBehaviour m)
             {
                 if (!m.awoken) { m.awoken = true; Call(m, "Awake"); }
-                if (m.enabled && m.gameObject.activeInHierarchy && !m.destroyed) Call(m, "OnEnable");
+                if (!m.live && m.enabled && m.gameObject.activeInHierarchy && !m.destroyed) { m.live = true; Call(m, "OnEnable"); }
             }
         }
 
         internal static void Activate(GameObject go)
         {
             if (building) return;
-            foreach (var g in Subtree(go))
-            {
-                if (!g.activeInHierarchy) continue;
+            foreach (var g in Subtree(go).ToList())
                 foreach (var c in g.components.ToList()) if (g.activeInHierarchy) Wake(c);
-            }
         }
 
         internal static void Deactivate(GameObject go)
@@ -372,9 +369,8 @@ namespace UnityEngine
             if (building) return;
             foreach (var m in go.components.OfType<MonoBehaviour>().ToList())
             {
-                if (!m.awoken) continue;
                 foreach (var c in coroutines.Where(c => c.owner == m)) c.done = true;
-                if (m.enabled) Call(m, "OnDisable");
+                if (m.live) { m.live = false; Call(m, "OnDisable"); }
             }
             foreach (var child in go.transform.children.ToList())
                 if (child.gameObject.activeSelf) Deactivate(child.gameObject);
@@ -388,7 +384,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) Deactivate(go);
                 MarkDestroyed(go);
                 go.transform.SetParent(null);
-                roots.Remove(go);
+                roots.RemoveAll(g => ReferenceEquals(g, go));
             }
             else o.destroyed = true;
         }
