@@ -259,14 +259,21 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => keysDown.Add(key);
 
+        static readonly HashSet<Networking.UnityWebRequestAsyncOperation> noticed = new HashSet<Networking.UnityWebRequestAsyncOperation>();
+
         /// <summary>Runs frames until no web request is in flight and no routine waits a second or less.</summary>
         public static void Settle(int maxFrames = 20000)
         {
             for (int quiet = 0, n = 0; quiet < 3 && n < maxFrames && !QuitRequested; n++)
             {
-                var pending = Networking.UnityWebRequest.inFlight.Where(o => !o.task.IsCompleted).Select(o => (System.Threading.Tasks.Task)o.task).ToArray();
+                // A request counts until one frame has run after its answer came (its routine may not
+                // have read it yet); one whose routine ended is then no longer waited for.
+                noticed.IntersectWith(Networking.UnityWebRequest.inFlight);
+                var open = Networking.UnityWebRequest.inFlight.Where(o => !noticed.Contains(o)).ToArray();
+                var pending = open.Where(o => !o.task.IsCompleted).Select(o => (System.Threading.Tasks.Task)o.task).ToArray();
                 if (pending.Length > 0) System.Threading.Tasks.Task.WaitAny(pending, 10000);
-                bool waiting = pending.Length > 0 || coroutines.Any(c => !c.done && c.routine.Current is WaitForSeconds && c.resumeAt - Time.time <= 1f);
+                foreach (var o in open) if (o.task.IsCompleted) noticed.Add(o);
+                bool waiting = open.Length > 0 || coroutines.Any(c => !c.done && c.routine.Current is WaitForSeconds && c.resumeAt - Time.time <= 1f);
                 quiet = waiting ? 0 : quiet + 1;
                 Step();
             }
