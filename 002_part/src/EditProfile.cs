@@ -89,6 +89,7 @@ public class EditProfile : MonoBehaviour
             PlayerPrefs.SetString("grade", grade.ToString());
             GameManager.instance.mainscreen.GetComponent<GradeInfos>().CallGrade(GameManager.instance.userdata.grade);
             GameManager.instance.userdata.khardiarishode = false;
+            Directory.CreateDirectory(Application.persistentDataPath + "/paresh/");
             String[] files = Directory.GetFiles(Application.persistentDataPath+"/paresh/");
             foreach (var file in files)
             {     

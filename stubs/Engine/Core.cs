@@ -380,7 +380,7 @@ namespace UnityEngine
                 if (m.live) { m.live = false; Call(m, "OnDisable"); }
             }
             foreach (var child in go.transform.children.ToList())
-                if (child.gameObject.activeSelf) Deactivate(child.gameObject);
+                Deactivate(child.gameObject); // also one a parent's OnDisable has just hidden
         }
 
         static void DestroyNow(Object o)

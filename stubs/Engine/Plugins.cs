@@ -81,6 +81,7 @@ namespace RenderHeads.Media.AVProVideo
         public void CloseVideo()
         {
             state = State.Closed;
+            pending.Clear(); // an open still loading is dropped with its events
             Raise(MediaPlayerEvent.EventType.Closing);
         }
 

@@ -55,6 +55,10 @@ namespace UnityEngine
                 case Object o: return map.TryGetValue(o, out var mapped) ? mapped : o;
                 case UnityEventBase e: return e.CopyWith(x => (Object)Copy(x, map), x => Copy(x, map));
                 case string _: return value;
+                case IDictionary dictionary: // an Animator's parameters: each copy has its own
+                    var table = (IDictionary)Activator.CreateInstance(value.GetType());
+                    foreach (DictionaryEntry entry in dictionary) table[Copy(entry.Key, map)] = Copy(entry.Value, map);
+                    return table;
                 case IList list when value.GetType().IsGenericType || value.GetType().IsArray:
                     var type = value.GetType();
                     IList copy = type.IsArray ? Array.CreateInstance(type.GetElementType(), list.Count) : (IList)Activator.CreateInstance(type);
