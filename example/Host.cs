@@ -96,7 +96,7 @@ public static class Host
 
     static GameObject FindAny(string name) => Pick(All(false), name);
 
-    /// <summary>Each active object with a text, an input field or a button, under its parents.</summary>
+    /// <summary>Each active object with a text, an input field, a button or a video, under its parents.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -106,7 +106,8 @@ public static class Host
     }
 
     static bool Shown(GameObject go) => go.GetComponent<Text>() != null || go.GetComponent<TMP_Text>() != null
-        || go.GetComponent<Button>() != null || go.GetComponent<InputField>() != null || go.GetComponent<TMP_InputField>() != null;
+        || go.GetComponent<Button>() != null || go.GetComponent<InputField>() != null || go.GetComponent<TMP_InputField>() != null
+        || go.GetComponent<MediaPlayer>() != null;
 
     static bool Show(GameObject go, int depth, StringBuilder sb)
     {
@@ -120,6 +121,8 @@ public static class Host
         if (go.GetComponent<Button>() is Button b)
             own.Append(b.interactable ? "  [button]" : "  [button, can't be pressed]")
                .Append("  " + (b.targetGraphic != null ? b.targetGraphic.color : Color.white));
+        if (go.GetComponent<MediaPlayer>() is MediaPlayer mp)
+            own.Append($"  [video \"{mp.m_VideoPath}\", {(mp.Control.IsPlaying() ? "playing" : "not playing")}]");
         var children = new StringBuilder();
         bool any = false;
         for (int i = 0; i < go.transform.childCount; i++)
