@@ -39,12 +39,8 @@ public static class Host
                     else button.onClick.Invoke();
                     break;
                 case "type":
-                    var go = Find(arg);
-                    var tmp = go?.GetComponent<TMP_InputField>();
-                    var field = go?.GetComponent<InputField>();
-                    if (tmp != null) tmp.text = rest;
-                    else if (field != null) field.text = rest;
-                    else output = $"no input field {arg}\n";
+                    var field = Find(arg)?.GetComponent<TextInput>();
+                    if (field != null) field.text = rest; else output = $"no input field {arg}\n";
                     break;
                 case "key":
                     if (arg == "escape") Engine.PressKey(KeyCode.Escape); else output = $"no key {arg}\n";
@@ -106,7 +102,7 @@ public static class Host
     }
 
     static bool Shown(GameObject go) => go.GetComponent<Text>() != null || go.GetComponent<TMP_Text>() != null
-        || go.GetComponent<Button>() != null || go.GetComponent<InputField>() != null || go.GetComponent<TMP_InputField>() != null
+        || go.GetComponent<Button>() != null || go.GetComponent<TextInput>() != null
         || go.GetComponent<MediaPlayer>() != null;
 
     static bool Show(GameObject go, int depth, StringBuilder sb)
@@ -116,8 +112,7 @@ public static class Host
         own.Append(new string(' ', depth * 2)).Append(go.name);
         if (go.GetComponent<Text>() is Text t) own.Append($"  \"{t.text}\"");
         if (go.GetComponent<TMP_Text>() is TMP_Text tt) own.Append($"  \"{tt.text}\"");
-        if (go.GetComponent<InputField>() is InputField f) own.Append($"  [input \"{f.text}\"]");
-        if (go.GetComponent<TMP_InputField>() is TMP_InputField tf) own.Append($"  [input \"{tf.text}\"]");
+        if (go.GetComponent<TextInput>() is TextInput f) own.Append($"  [input \"{f.text}\"]");
         if (go.GetComponent<Button>() is Button b)
             own.Append(b.interactable ? "  [button]" : "  [button, can't be pressed]")
                .Append("  " + (b.targetGraphic != null ? b.targetGraphic.color : Color.white));

@@ -8,16 +8,16 @@ using UnityEngine.Events;
 
 namespace RenderHeads.Media.AVProVideo
 {
-    public enum ErrorCode { None, LoadFailed, DecodeFailed }
+    public enum ErrorCode { None }
 
     public class MediaPlayerEvent : UnityEvent<MediaPlayer, MediaPlayerEvent.EventType, ErrorCode>
     {
-        public enum EventType { MetaDataReady, ReadyToPlay, Started, FirstFrameReady, FinishedPlaying, Closing, Error, Stalled, Unstalled, StartedBuffering, FinishedBuffering }
+        public enum EventType { Started, FirstFrameReady, FinishedPlaying, Closing, Stalled, Unstalled, StartedBuffering }
     }
 
     public class MediaPlayer : MonoBehaviour
     {
-        public enum FileLocation { AbsolutePathOrURL, RelativeToProjectFolder, RelativeToStreamingAssetsFolder, RelativeToDataFolder, RelativeToPersistentDataFolder }
+        public enum FileLocation { AbsolutePathOrURL, RelativeToStreamingAssetsFolder }
         enum State { Closed, Loading, Ready, Playing, Paused, Finished }
 
         public FileLocation m_VideoLocation;
@@ -98,7 +98,6 @@ namespace RenderHeads.Media.AVProVideo
             if (pending.Count > 0) { Raise(pending.Dequeue()); return; }
             if (state != State.Loading) return;
             state = State.Ready;
-            Raise(MediaPlayerEvent.EventType.ReadyToPlay);
             if (autoPlay) { state = State.Playing; Raise(MediaPlayerEvent.EventType.Started); }
             Raise(MediaPlayerEvent.EventType.FirstFrameReady);
         }
@@ -124,7 +123,6 @@ namespace Michsky.UI.ModernUIPack
         public class Item
         {
             public string itemName = "";
-            public Sprite itemIcon;
         }
 
         public List<Item> dropdownItems = new List<Item>();
@@ -164,7 +162,7 @@ namespace easyar
 /// <summary>Stand-in for the status-bar helper (a device feature): it only keeps the values.</summary>
 public static class ApplicationChrome
 {
-    public enum States { Unknown, Visible, VisibleOverContent, TranslucentOverContent, Hidden }
+    public enum States { Unknown, VisibleOverContent }
     public static uint statusBarColor { get; set; }
     public static States statusBarState { get; set; }
     public static States navigationBarState { get; set; }

@@ -38,8 +38,6 @@ namespace UnityEngine.Events
         }
 
         protected void AddDelegate(Delegate d) => runtime.Add(d);
-        protected void RemoveDelegate(Delegate d) => runtime.Remove(d);
-        public void RemoveAllListeners() => runtime.Clear();
 
         protected void InvokeAll(params object[] eventArgs)
         {
@@ -60,7 +58,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
         public void Invoke() => InvokeAll();
     }
 
@@ -114,44 +111,30 @@ namespace UnityEngine.UI
         public float value;
     }
 
-    public class InputField : Selectable
+    /// <summary>What both input fields hold: a text whose change raises onValueChanged, as typing does.</summary>
+    public class TextInput : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         [SerializeField] string m_Text = "";
 
-        /// <summary>Setting a new text raises onValueChanged, as typing does.</summary>
         public string text
         {
             get => m_Text;
             set { var v = value ?? ""; if (v == m_Text) return; m_Text = v; onValueChanged.Invoke(v); }
         }
     }
+
+    public class InputField : TextInput { }
 }
 
 namespace TMPro
 {
-    using UnityEngine;
-    using UnityEngine.Events;
 
     public class TMP_Text : UnityEngine.UI.Graphic
     {
         public string text = "";
     }
 
-    public class TextMeshProUGUI : TMP_Text { }
-
-    public class TMP_InputField : UnityEngine.UI.Selectable
-    {
-        public class OnChangeEvent : UnityEvent<string> { }
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        [SerializeField] string m_Text = "";
-
-        /// <summary>Setting a new text raises onValueChanged, as typing does.</summary>
-        public string text
-        {
-            get => m_Text;
-            set { var v = value ?? ""; if (v == m_Text) return; m_Text = v; onValueChanged.Invoke(v); }
-        }
-    }
+    public class TMP_InputField : UnityEngine.UI.TextInput { }
 }
