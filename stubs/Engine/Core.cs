@@ -310,7 +310,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= routine.resumeAt - 1e-4f;
                 case WaitUntil u: return u.predicate();
                 case AsyncOperation op: return op.isDone;
-                case Coroutine c: return c.done;
                 default: return true;
             }
         }
