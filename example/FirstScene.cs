@@ -91,6 +91,7 @@ public static partial class Scenes
         footer.dasteBandiPanel = dasteBandi;
         footer.kharidEshterakPanel = kharid;
         footer.ProfilePanel = profile;
+        Ui.Button(home, "BuyButton", "خرید اشتراک").On(footer, "PardakhtShodeBtn");
     }
 
     /// <summary>The profile's items open a sub-panel inside AllPanel; returns AllPanel.</summary>

@@ -92,7 +92,7 @@ public static class Host
 
     static GameObject FindAny(string name) => Pick(All(false), name);
 
-    /// <summary>Each active object with a text, an input field, a button or a video, under its parents.</summary>
+    /// <summary>Each active object with a text, an input field, a button, a video or a named sprite, under its parents.</summary>
     public static string Show()
     {
         var sb = new StringBuilder();
@@ -103,7 +103,9 @@ public static class Host
 
     static bool Shown(GameObject go) => go.GetComponent<Text>() != null || go.GetComponent<TMP_Text>() != null
         || go.GetComponent<Button>() != null || go.GetComponent<TextInput>() != null
-        || go.GetComponent<MediaPlayer>() != null;
+        || go.GetComponent<MediaPlayer>() != null || !string.IsNullOrEmpty(SpriteName(go));
+
+    static string SpriteName(GameObject go) => go.GetComponent<Image>()?.sprite?.name;
 
     static bool Show(GameObject go, int depth, StringBuilder sb)
     {
@@ -116,6 +118,7 @@ public static class Host
         if (go.GetComponent<Button>() is Button b)
             own.Append(b.interactable ? "  [button]" : "  [button, can't be pressed]")
                .Append("  " + (b.targetGraphic != null ? b.targetGraphic.color : Color.white));
+        if (!string.IsNullOrEmpty(SpriteName(go))) own.Append($"  [sprite {SpriteName(go)}]");
         if (go.GetComponent<MediaPlayer>() is MediaPlayer mp)
             own.Append($"  [video \"{mp.m_VideoPath}\", {(mp.Control.IsPlaying() ? "playing" : "not playing")}]");
         var children = new StringBuilder();

@@ -215,6 +215,10 @@ public class StartTests
         app.Run("tap HomeTab");
         Assert.Equal((true, false), (Shown(app, "Home"), Shown(app, "Profile")));
         Assert.False(app.Find("ProfileTab").GetComponent<Animator>().GetBool("click"));
+        app.Run("tap ClassButton", "tap Grade7", "tap Confirm", "tap HomeTab", "tap BuyButton");
+        Assert.Equal((false, false, false, true), (Shown(app, "Home"), Shown(app, "DasteBandiPanel"), Shown(app, "Profile"), Shown(app, "KharidEshterak")));
+        Assert.Equal(2, app.Find("PlanCards").transform.childCount);
+        Assert.All(new[] { "HomeTab", "CategoryTab", "ProfileTab" }, tab => Assert.False(app.Find(tab).GetComponent<Animator>().GetBool("click")));
     }
 
     [Fact]
