@@ -1,6 +1,7 @@
 // Jobs 6-13 and 16 (issue 6) through the category tab, purchase, profile lists, payment and AR
 // scenes as the example builds them (Content.cs), then the rules they rest on: plan and coupon
 // amounts, the cp switch, the quality choice, the player panel, Unauthorized replies, badges.
+using System;
 using System.IO;
 using System.Linq;
 using RenderHeads.Media.AVProVideo;
@@ -33,9 +34,6 @@ public class ContentTests
         app.Run("tap " + card, "tap Continue", "tap PayButton");
         if (!paid) return;
         App.Server.MarkPaid(GameManager.instance.atority);
-        // The stand-in answers "false" until paid, which ends the polling at once; it goes on as while
-        // the payment page is open.
-        GameManager.instance.darhalePardakht = true;
         app.Run("wait 4");
     }
 
@@ -145,13 +143,14 @@ public class ContentTests
         var app = Grade7("09120000105");
         app.Run("tap Book(Clone)", "tap Video(Clone)#2");
         Pay(app, "PlanCard(Clone)", paid: false);
-        app.Run("wait 4");
+        var log = new StringWriter();
+        Console.SetError(log);
+        app.Run("wait 10");
         Assert.Equal((true, false), (Shown(app, "Failed"), Shown(app, "Success")));
-        Assert.False(GameManager.instance.darhalePardakht); // polling stopped
+        Assert.True(log.ToString().Split("Financial/IsPaymentOK?").Length > 2); // still polling while pending
 
         PlayerPrefs.SetString("grade", "");
         App.Server.MarkPaid(GameManager.instance.atority);
-        GameManager.instance.darhalePardakht = true;
         app.Run("wait 4");
         Assert.Equal((false, true), (Shown(app, "Failed"), Shown(app, "Success")));
         Assert.Equal(("7", "7"), (PlayerPrefs.GetString("grade"), PlayerPrefs.GetString("gh")));

@@ -316,8 +316,12 @@ public sealed class LessonsServer
         return Results.Text(amount == 0 ? "خرید به صورت رایگان انجام شده است" : "https://payment.example/StartPay?token=" + authority);
     }
 
-    IResult IsPaymentOk(HttpRequest r) =>
-        Results.Text(orders.Any(o => o.Mobile == Me(r) && o.Authority == r.Query["authority"].ToString() && o.Paid) ? "true" : "false");
+    /// <summary>"true" once paid, "pending" while not yet paid, "false" when this user has no such order.</summary>
+    IResult IsPaymentOk(HttpRequest r)
+    {
+        var order = orders.Find(o => o.Mobile == Me(r) && o.Authority == r.Query["authority"].ToString());
+        return Results.Text(order == null ? "false" : order.Paid ? "true" : "pending");
+    }
 
     IResult GradePurchased(HttpRequest r) => Json(orders.Where(o => o.Mobile == Me(r) && o.Paid).Select(o => new
     {
