@@ -118,7 +118,7 @@ public static class Host
         if (go.GetComponent<Button>() is Button b)
             own.Append(b.interactable ? "  [button]" : "  [button, can't be pressed]")
                .Append("  " + (b.targetGraphic != null ? b.targetGraphic.color : Color.white));
-        if (!string.IsNullOrEmpty(SpriteName(go))) own.Append($"  [sprite {SpriteName(go)}]");
+        if (SpriteName(go) is { Length: > 0 } sprite) own.Append($"  [sprite {sprite}]");
         if (go.GetComponent<MediaPlayer>() is MediaPlayer mp)
             own.Append($"  [video \"{mp.m_VideoPath}\", {(mp.Control.IsPlaying() ? "playing" : "not playing")}]");
         var children = new StringBuilder();
