@@ -98,8 +98,8 @@ public class ContentTests
         Assert.Equal(new[] { "مهارت های هنری", "مهارت های رایانه" }, Under<MaharatItems>(app, "SkillRows").Select(s => s.maintext.text));
         app.Run("tap Skill(Clone)", "tap Skill(Clone)#2", "wait 1"); // each row opens on its own
         Assert.Equal("نقاشی", Under<SkillsType>(app, "Lesson")[0].name.text);
-        var subs = Under<SkillsType>(app, "Lesson#2");
-        Assert.Equal(new[] { "برنامه نویسی", "تایپ ده انگشتی" }, subs.Select(s => s.name.text));
+        var subs = Under<SkillsType>(app, "Lesson#2"); // three sub-skills: more than there are skills
+        Assert.Equal(new[] { "برنامه نویسی", "تایپ ده انگشتی", "طراحی وب" }, subs.Select(s => s.name.text));
         Assert.All(subs, s => Assert.NotNull(s.Icon.sprite));
         Assert.False(Shown(app, "Bought"));
 
@@ -289,7 +289,9 @@ public class ContentTests
 
         app.Run("tap FullScreenButton");
         Assert.Equal("0:5:30", TextOf(app, "FullDuration"));
-        app.Run("end Player"); // videoUrl[0] ended: videoUrl[1], then the chain closes the player
+        app.Run("end Player"); // videoUrl[0] ended: videoUrl[1] plays
+        Assert.Equal(("last.mp4", true, true), (player.m_VideoPath, player.Control.IsPlaying(), Shown(app, "FullScreen")));
+        app.Run("end Player"); // videoUrl[1] ended: the chain closes the player
         Assert.Equal((false, false, false), (Shown(app, "FullScreen"), Shown(app, "VideoImage"), player.Control.IsPlaying()));
         Assert.Equal(("0", false, false), (TextOf(app, "Duration"), Get<Button>(app, "Play").interactable, Get<Slider>(app, "Seek").interactable));
         Assert.Equal(4, Get<Animator>(app, "PlayerPanel").GetInteger("click"));

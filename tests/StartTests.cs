@@ -83,6 +83,13 @@ public class StartTests
         Assert.Equal("", PlayerPrefs.GetString("auth"));
         app.Run("type CodeInput");
         Assert.False(Shown(app, "CodeError") || Shown(app, "CodeInputError"));
+
+        System.Environment.SetEnvironmentVariable("LESSONS_SERVER", "http://127.0.0.1:9"); // the connection drops
+        app.Run("type CodeInput " + App.Server.CodeFor("09120000012"), "tap CodeButton");
+        Assert.True(ButtonOf(app, "CodeButton").interactable);
+        System.Environment.SetEnvironmentVariable("LESSONS_SERVER", App.Server.Url);
+        app.Run("tap CodeButton");
+        Assert.False(Shown(app, "Login"));
     }
 
     [Fact]

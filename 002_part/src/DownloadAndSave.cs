@@ -111,7 +111,7 @@ public class DownloadAndSave : MonoBehaviour
         // A file already on disk counts as done and is not fetched again.
         if (File.Exists(Application.persistentDataPath + "/paresh/" + name) == false)
         {
-            UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
+            using UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
             yield return request.SendWebRequest();
             // A failed request still advances the chain, so one bad URL does not stop the
             // remaining downloads.
@@ -166,7 +166,7 @@ public class DownloadAndSave : MonoBehaviour
         GameManager.instance.fehrest.Add(Application.persistentDataPath + "/paresh/" + name, booksCount);
         if (File.Exists(Application.persistentDataPath + "/paresh/" + name) == false)
         {
-            UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
+            using UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
             yield return request.SendWebRequest();
             if (request.isNetworkError || request.isHttpError)
             {

@@ -67,7 +67,11 @@ public class GameManager : MonoBehaviour
         ApplicationChrome.navigationBarState = ApplicationChrome.States.Unknown;
         ApplicationChrome.navigationBarState = ApplicationChrome.States.VisibleOverContent;
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        Screen.fullScreen = !Screen.fullScreen;
+        // Flipped by the first copy only, so a later copy leaves the screen mode as it is.
+        if (!instance)
+        {
+            Screen.fullScreen = !Screen.fullScreen;
+        }
         // A second copy destroys itself. The DontDestroyOnLoad call below then targets the first
         // instance, not this object.
         if (!instance)
@@ -89,8 +93,11 @@ public class GameManager : MonoBehaviour
 
     void OnEnable()
     {
-        //Call when the scene loaded
-        UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnLevelFinishedLoading;
+        //Call when the scene loaded; a second copy, destroyed in Awake, does not subscribe
+        if (instance == this)
+        {
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnLevelFinishedLoading;
+        }
     }
 
     void OnDisable()
@@ -120,7 +127,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                StartCoroutine(userdata.VersionFix());
+                StartCoroutine(userdata.versionFixRoutine = userdata.VersionFix());
             }
 
             if (PlayerPrefs.GetString("helpone") == "true")

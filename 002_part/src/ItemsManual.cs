@@ -54,7 +54,7 @@ public class ItemsManual : MonoBehaviour
     /// </summary>
     public IEnumerator DownloadImage(string host, System.Action<Sprite> callback)
     {
-        UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
+        using UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
         yield return request.SendWebRequest();
         if (request.isNetworkError || request.isHttpError)
         {

@@ -24,12 +24,15 @@ public class JeldMediaPlayer : MonoBehaviour
     {
 
         // tempid is looked up only for unpaid users; otherwise its inspector value (default 0) is
-        // used. FindIndex returns -1 when no book has this ID.
+        // used. FindIndex returns -1 when no book has this ID, and jeldsBook then stays unset.
         if (IdBook > 0 && GameManager.instance.userdata.khardiarishode == false)
         {
             tempid = GameManager.instance.mainscreen.books.FindIndex(option => option.bookId == IdBook);
         }
-        jeldsBook = GameManager.instance.mainscreen.books[tempid];
+        if (tempid >= 0)
+        {
+            jeldsBook = GameManager.instance.mainscreen.books[tempid];
+        }
 
 
     }

@@ -100,7 +100,8 @@ public class Login : MonoBehaviour
     }
     /// <summary>
     /// Verifies the code and sends the device model, the OS and the screen size (for example
-    /// "1080x2340"). A 1301 reply enables the button again and shows the wrong-code error.
+    /// "1080x2340"). A 1301 reply enables the button again and shows the wrong-code error; any
+    /// other reply without a token only enables the button.
     /// </summary>
     public IEnumerator veryfiNumber()
     {
@@ -122,6 +123,11 @@ public class Login : MonoBehaviour
                 codeBtn.interactable = true;
                 erCode.SetActive(true);
                 ErCodeVaredShode.SetActive(true);
+            }
+            else
+            {
+                // Any other reply, a failed request included, lets the code be sent again.
+                codeBtn.interactable = true;
             }
         };
         StartCoroutine(GameManager.instance.web.verifyNumber(mobile, CodeInputField.text, SystemInfo.deviceModel, SystemInfo.operatingSystem, Screen.width.ToString() + "x" + Screen.height.ToString(), smsurl, callback));

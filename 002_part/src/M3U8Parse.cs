@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Net;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 public class M3U8Parse : MonoBehaviour
 {
@@ -31,16 +32,18 @@ public class M3U8Parse : MonoBehaviour
 
         string[] lines = m3u8Content.Split('\n');
 
-        foreach (string line in lines)
+        for (int i = 0; i < lines.Length; i++)
         {
+            string line = lines[i];
             if (line.StartsWith("#EXT-X-STREAM-INF"))
             {
-                string[] info = line.Split(',');
+                // Commas inside a quoted value, such as a CODECS list, do not split attributes.
+                string[] info = Regex.Split(line, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
                 // The third comma-separated attribute is only logged. A tag line with fewer than
                 // three fields throws here.
                 string resolution = info[2].Split('=')[1];
                 // The stream address is the line right after its tag line.
-                string url = lines[System.Array.IndexOf(lines, line) + 1].Trim();
+                string url = lines[i + 1].Trim();
                 urls.Add(url);
                 Debug.Log("Quality: " + resolution + ", URL: " + url);
             }

@@ -108,7 +108,7 @@ public class MaharatItems : MonoBehaviour
                         }
                         tempbook = new Book((int)allData[0]["Books"][i]["BookID"], (string)allData[0]["Books"][i]["BookName"], temOftFasl, (string)allData[0]["Books"][i]["BookImageURL"], (string)allData[0]["Books"][i]["IndexImageURL"],(string)allData[0]["Books"][i]["SaveImageName"]);
                         paye.books.Add(tempbook);
-                        Debug.Log(GameManager.instance.SkillPayeTahsili.skills[i].subSkill.FindIndex((SubSetSkill c) => c.skillId == paye.books[i].bookId));
+                        Debug.Log(GameManager.instance.SkillPayeTahsili.skills.Find((Skill skill) => skill.id == id).subSkill.FindIndex((SubSetSkill c) => c.skillId == paye.books[i].bookId));
                     }
                     // Publishes the filled paye on the shared skill panel.
                     GameManager.instance.SkillPayeTahsili.paye = paye;

@@ -160,7 +160,7 @@ public class MediaPlayerOnShowVideo : MonoBehaviour
             {
                 mainMedia.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, GameManager.instance.videoUrl[1], true);
             }
-            if (mainMedia.m_VideoPath == GameManager.instance.videoUrl[1])
+            else if (mainMedia.m_VideoPath == GameManager.instance.videoUrl[1])
             {
                 mainMedia.OpenVideoFromFile(MediaPlayer.FileLocation.RelativeToStreamingAssetsFolder, GameManager.instance.videoUrl[0], true);
                 videoCount = true;

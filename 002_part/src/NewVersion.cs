@@ -44,7 +44,7 @@ public class NewVersion : MonoBehaviour
             else if (version != GameManager.instance.buildVersion.ToString())
             {
                 newVersionPanel.SetActive(true);
-                StopCoroutine(GameManager.instance.userdata.VersionFix());
+                GameManager.instance.StopCoroutine(GameManager.instance.userdata.versionFixRoutine);
             }
 
 

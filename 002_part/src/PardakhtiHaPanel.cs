@@ -47,6 +47,8 @@ public class PardakhtiHaPanel : MonoBehaviour
 
         Action<string> callback = (paye) =>
           {
+              // Hidden before ParDakhtiHaEnumerator shows its error text, so a failure stays on screen.
+              errorText.gameObject.SetActive(false);
               // Only a body containing "gradeName" is read as a list. Error text or an empty array
               // just ends the wait and adds no rows.
               if (paye.Contains("gradeName"))
@@ -83,10 +85,7 @@ public class PardakhtiHaPanel : MonoBehaviour
 
         StartCoroutine(ParDakhtiHaEnumerator("https://apiv2.learning.example/api/Financial/GetUserPayment", callback, errorText));
 
-        // On a failed request the callback runs before the red error text is set. The label is
-        // then hidden once the WaitUntil resumes on the next frame.
         yield return new WaitUntil(() => isDone);
-        errorText.gameObject.SetActive(false);
 
     }
 

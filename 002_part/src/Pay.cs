@@ -61,9 +61,9 @@ public class Pay : MonoBehaviour
         farsigheymat = GameManager.Reverse(faConvert(farsigheymat));
         factor.eshterakgheymat.text = farsigheymat +" ریال";
 
-        // A zero tax formats as an empty string under "#,#", leaving only the currency word.
+        // "#,0" writes a zero tax as 0, where "#,#" would leave only the currency word.
         number = int.Parse(GameManager.instance.taxValue);
-        farsigheymat = number.ToString("#,#", CultureInfo.InvariantCulture);
+        farsigheymat = number.ToString("#,0", CultureInfo.InvariantCulture);
         farsigheymat = GameManager.Reverse(faConvert(farsigheymat));
         factor.taxText.text = farsigheymat +" ریال";
 

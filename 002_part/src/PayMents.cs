@@ -31,7 +31,7 @@ public class PayMents : MonoBehaviour
 
     private void OnDisable()
     {
-        StopCoroutine(IsPayment());
+        StopAllCoroutines();
     }
     private void Start()
     {

@@ -57,7 +57,7 @@ public class SkillsType : MonoBehaviour
 /// </summary>
 public IEnumerator DownloadImage(string host, System.Action<Sprite> callback)
 {
-    UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
+    using UnityWebRequest request = UnityWebRequestTexture.GetTexture(host);
         yield return request.SendWebRequest();
         if (request.isNetworkError || request.isHttpError)
         {

@@ -32,6 +32,8 @@ public class UserData : MonoBehaviour
     public int dayRemain;
     public TMP_Text errorText;
     public bool versionfix;
+    // The running VersionFix, kept so that NewVersion can stop it on another version.
+    public IEnumerator versionFixRoutine;
 
     
 

@@ -186,6 +186,11 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines.Where(c => c.owner == this && ReferenceEquals(c.routine, routine))) c.done = true;
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
+        }
     }
 
     public class YieldInstruction { }

@@ -263,7 +263,7 @@ public sealed class LessonsServer
             return Results.NotFound();
         }
         return Results.Text("#EXTM3U\n" + string.Concat(Qualities.Select(q =>
-            $"#EXT-X-STREAM-INF:PROGRAM-ID=1,BANDWIDTH={q.Bandwidth},RESOLUTION={q.Resolution}\n{Base(r)}/video/{id}/{q.Name}.m3u8\n")),
+            $"#EXT-X-STREAM-INF:BANDWIDTH={q.Bandwidth},CODECS=\"avc1.4d401f,mp4a.40.2\",RESOLUTION={q.Resolution}\n{Base(r)}/video/{id}/{q.Name}.m3u8\n")),
             "application/vnd.apple.mpegurl");
     }
 
