@@ -67,16 +67,12 @@ public class GameManager : MonoBehaviour
         ApplicationChrome.navigationBarState = ApplicationChrome.States.Unknown;
         ApplicationChrome.navigationBarState = ApplicationChrome.States.VisibleOverContent;
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        // Flipped by the first copy only, so a later copy leaves the screen mode as it is.
-        if (!instance)
-        {
-            Screen.fullScreen = !Screen.fullScreen;
-        }
-        // A second copy destroys itself. The DontDestroyOnLoad call below then targets the first
-        // instance, not this object.
+        // A second copy destroys itself and leaves the screen mode as the first copy set it. The
+        // DontDestroyOnLoad call below then targets the first instance, not this object.
         if (!instance)
         {
             instance = this;
+            Screen.fullScreen = !Screen.fullScreen;
         }
         else
         {
