@@ -28,7 +28,7 @@ public class EditProfile : MonoBehaviour
     {
         // Runs on every enable, so the name and email fields are refilled from the server each
         // time the panel opens.
-        StartCoroutine(editProfEnumerator());
+        StartCoroutine(loadProfileEnumerator());
     }
 
     void Start()
@@ -51,7 +51,7 @@ public class EditProfile : MonoBehaviour
             errorText.gameObject.SetActive(true);
             errorText.text = "لطفا منتظر بمانید";
             errorText.color = Color.blue;
-            StartCoroutine(editProfilEnumerator());
+            StartCoroutine(saveProfileEnumerator());
         }
     }
 
@@ -64,17 +64,17 @@ public class EditProfile : MonoBehaviour
         grade = num;
     }
 
-    IEnumerator editProfilEnumerator()
+    IEnumerator saveProfileEnumerator()
     {
         bool isDone = false;
-        System.Action<string> resizeCallback = delegate(string registerinfo)
+        System.Action<string> saveCallback = delegate(string saveinfo)
         {
-            if (registerinfo.Contains("ذخیره موفقیت آمیز پروفایل کاربری"))
+            if (saveinfo.Contains("ذخیره موفقیت آمیز پروفایل کاربری"))
             {
                 isDone = true;
             }
         };
-        StartCoroutine(GameManager.instance.web.SvaeProfFirstEnumerator(mobile.text, firstName.text, lastName.text, grade,email.text, "https://apiv2.learnapp.example/api/Account/SaveProfile", resizeCallback,errorText));
+        StartCoroutine(GameManager.instance.web.SaveProfileEnumerator(mobile.text, firstName.text, lastName.text, grade,email.text, "https://apiv2.learnapp.example/api/Account/SaveProfile", saveCallback,errorText));
         // Only a response containing the success message ends this wait. Otherwise nothing below
         // runs and nothing is written to PlayerPrefs.
         yield return new WaitUntil(() => isDone == true);
@@ -107,14 +107,14 @@ public class EditProfile : MonoBehaviour
         erorFalse();
     }
 
-    IEnumerator editProfEnumerator()
+    IEnumerator loadProfileEnumerator()
     {
         bool isDone = false;
-        System.Action<string> resizeCallback = delegate(string saveinfo)
+        System.Action<string> profileCallback = delegate(string profileinfo)
         {
-            if (saveinfo.Contains("firstName"))
+            if (profileinfo.Contains("firstName"))
             {
-                JSONObject jsonObject = JSON.Parse(saveinfo) as JSONObject;
+                JSONObject jsonObject = JSON.Parse(profileinfo) as JSONObject;
                 firstName.text = (string)jsonObject["firstName"];
                 lastName.text= (string)jsonObject["lastName"];
                 email.text= (string)jsonObject["email"];
@@ -127,7 +127,7 @@ public class EditProfile : MonoBehaviour
                 isDone = true;
             }
         };
-        StartCoroutine(GameManager.instance.web.UserProfile("https://apiv2.learnapp.example/api/Account/UserProfile", resizeCallback));
+        StartCoroutine(GameManager.instance.web.UserProfile("https://apiv2.learnapp.example/api/Account/UserProfile", profileCallback));
         yield return new WaitUntil(() => isDone == true);
     }
 
@@ -141,13 +141,13 @@ public class EditProfile : MonoBehaviour
         allChaneDone.SetActive(true);
     }
 
-    public void SetPersianCharacter(TMP_InputField temp)
+    public void SetPersianCharacter(TMP_InputField field)
     {
         // Removing every non-ASCII-letter/digit leaves something only if the text had one. "علی1"
         // gives "1" and is cleared, while "علی" gives "" and is kept.
-        if (Regex.Replace(temp.text, "[^a-zA-Z0-9]", "") != "")
+        if (Regex.Replace(field.text, "[^a-zA-Z0-9]", "") != "")
         {
-            temp.text = "";
+            field.text = "";
         }
     }
 }

@@ -30,7 +30,7 @@ public class EntekhabPaye : MonoBehaviour
     }
     public void Select()
     {
-        StartCoroutine(editProfilEnumerator());
+        StartCoroutine(saveProfileEnumerator());
 
     }
 
@@ -39,19 +39,19 @@ public class EntekhabPaye : MonoBehaviour
     /// wait. After that the grade is stored, the choice is marked done, mode "cp" becomes 1, and
     /// scene 1 reloads.
     /// </summary>
-    IEnumerator editProfilEnumerator()
+    IEnumerator saveProfileEnumerator()
     {
         bool isDone = false;
-        System.Action<string> callback2 = (registerinfo) =>
+        System.Action<string> callback = (saveinfo) =>
                 {
-                    if (registerinfo.Contains("ذخیره موفقیت آمیز پروفایل کاربری"))
+                    if (saveinfo.Contains("ذخیره موفقیت آمیز پروفایل کاربری"))
                     {
                         isDone = true;
 
                     }
                 };
         // int.Parse needs a numeric grade, which SelectPaye always writes.
-        StartCoroutine(GameManager.instance.web.SvaeProfFirstEnumerator("", "", "", int.Parse(GameManager.instance.userdata.grade), "", "https://apiv2.lessons.example/api/Account/SaveProfile", callback2, errorText));
+        StartCoroutine(GameManager.instance.web.SaveProfileEnumerator("", "", "", int.Parse(GameManager.instance.userdata.grade), "", "https://apiv2.lessons.example/api/Account/SaveProfile", callback, errorText));
 
 
         yield return new WaitUntil(() => isDone == true);

@@ -70,66 +70,66 @@ public class FactorPanel : MonoBehaviour
     public IEnumerator CouponEnumerator()
     {
         bool isDone = false;
-        System.Action<string> resizeCallback = delegate(string supcry)
+        System.Action<string> couponCallback = delegate(string couponinfo)
         {
-            JSONObject supscriptionObj = JSON.Parse(supcry) as JSONObject;
-            Debug.Log(supcry);
+            JSONObject prices = JSON.Parse(couponinfo) as JSONObject;
+            Debug.Log(couponinfo);
             // The response is told apart by field count. Three fields are a rejection with its
             // message at index 2. Four are prices: [0] eshterakgheymat, [1] coupon, [2] payable,
             // [3] tax. Any other count only ends the wait.
-            if (supscriptionObj.Count == 3)
+            if (prices.Count == 3)
             {
                 ErrorCoupon.SetActive(true);
                 ErrorCoupon.GetComponent<Image>().color = this.takhfifGhalat;
-                ErrorCuoponText.GetComponent<TMP_Text>().text = (string)supscriptionObj[2];
+                ErrorCuoponText.GetComponent<TMP_Text>().text = prices[2];
                 ErrorCuoponText.GetComponent<TMP_Text>().color = this.takhfifGhalat;
                 ErrorCuoponText.SetActive(true);
                 sabtCoupon.interactable = true;
                 // A rejected code is cleared, so the purchase goes ahead without it.
                 couppon = "";
             }
-            else if (supscriptionObj.Count == 4)
+            else if (prices.Count == 4)
             {
-                int test = (int)supscriptionObj[2];
+                int payable = prices[2];
                 // "#,#" groups thousands, so 1500000 gives "1,500,000". Zero gives "", which is
                 // why an empty result falls back to "0".
-                string shom = test.ToString("#,#",
+                string farsiPrice = payable.ToString("#,#",
                     CultureInfo.InvariantCulture);
                 // The whole string is reversed after conversion, so "1,500" becomes "005,1" in
                 // whatever digits faConvert yields.
-                shom = GameManager.Reverse(shom.faConvert());
-                if (shom == "")
+                farsiPrice = GameManager.Reverse(farsiPrice.faConvert());
+                if (farsiPrice == "")
                 {
                     this.ghabelePardakht.text = 0.ToString() + " ریال";
                 }
                 else
                 {
-                    this.ghabelePardakht.text = shom + " ریال";
+                    this.ghabelePardakht.text = farsiPrice + " ریال";
                 }
 
-                int test3 = (int)supscriptionObj[1];
-                shom = test3.ToString("#,#",
+                int coupon = prices[1];
+                farsiPrice = coupon.ToString("#,#",
                     CultureInfo.InvariantCulture);
-                shom = GameManager.Reverse(shom.faConvert());
-                this.couponText.text = shom + " ریال";
+                farsiPrice = GameManager.Reverse(farsiPrice.faConvert());
+                this.couponText.text = farsiPrice + " ریال";
 
-                int test2 = (int)supscriptionObj[0];
-                shom = test2.ToString("#,#",
+                int price = prices[0];
+                farsiPrice = price.ToString("#,#",
                     CultureInfo.InvariantCulture);
-                shom = GameManager.Reverse(shom.faConvert());
-                this.eshterakgheymat.text = shom + " ریال";
+                farsiPrice = GameManager.Reverse(farsiPrice.faConvert());
+                this.eshterakgheymat.text = farsiPrice + " ریال";
 
-                int test4 = (int)supscriptionObj[3];
-                shom = test4.ToString("#,#",
+                int tax = prices[3];
+                farsiPrice = tax.ToString("#,#",
                     CultureInfo.InvariantCulture);
-                shom = GameManager.Reverse(shom.faConvert());
-                if (shom == "")
+                farsiPrice = GameManager.Reverse(farsiPrice.faConvert());
+                if (farsiPrice == "")
                 {
                     taxText.text = 0.ToString() + " ریال";
                 }
                 else
                 {
-                    taxText.text = shom + " ریال";
+                    taxText.text = farsiPrice + " ریال";
                 }
 
                 ErrorCoupon.SetActive(true);
@@ -142,7 +142,7 @@ public class FactorPanel : MonoBehaviour
             isDone = true;
         };
         StartCoroutine(GameManager.instance.web.CouponEnumerator(subscriptatipId, couppon,
-            "https://apiv2.learnapp.example/api/Financial/GetNewPriceWithDiscount?", resizeCallback, errorText));
+            "https://apiv2.learnapp.example/api/Financial/GetNewPriceWithDiscount?", couponCallback, errorText));
         yield return new WaitUntil(() => isDone == true);
         sabtCoupon.interactable = true;
     }
@@ -150,9 +150,9 @@ public class FactorPanel : MonoBehaviour
     public IEnumerator pareshPurchase()
     {
         bool isDone = false;
-        System.Action<string> resizeCallback = delegate(string supcry)
+        System.Action<string> purchaseCallback = delegate(string purchaseinfo)
         {
-            if (supcry.Contains("Unauthorized"))
+            if (purchaseinfo.Contains("Unauthorized"))
             {
                 GameManager.instance.loadingPanel.SetActive(true);
                 GameManager.instance.loadingPanel.GetComponent<NewVersion>().errorAcount.SetActive(true);
@@ -161,16 +161,16 @@ public class FactorPanel : MonoBehaviour
 
             // The payment link carries a token after '?'. For ".../pay?token=abc", atority becomes
             // "abc". Only the part between the first and second '?' is used.
-            if (supcry.Contains("https"))
+            if (purchaseinfo.Contains("https"))
             {
-                string[] results = supcry.Split("?"[0]);
+                string[] results = purchaseinfo.Split("?"[0]);
                 GameManager.instance.atority = results[1].Replace("token=", "");
-                urlPareshPurchase = supcry;
+                urlPareshPurchase = purchaseinfo;
             }
 
             // A free purchase needs no payment. It only sets the flag, and the button is
             // re-enabled in every other case.
-            if (supcry.Contains("خرید به صورت رایگان انجام شده است"))
+            if (purchaseinfo.Contains("خرید به صورت رایگان انجام شده است"))
             {
                 GameManager.instance.pardakhtanjamShode = true;
             }
@@ -181,8 +181,8 @@ public class FactorPanel : MonoBehaviour
 
             isDone = true;
         };
-        StartCoroutine(GameManager.instance.web.PareshPurchas
-        (gradeId, subscriptatipId, PlayerPrefs.GetInt("cp"), couppon, "https://apiv2.learnapp.example/api/Financial/PareshPurchase?", resizeCallback, errorText));
+        StartCoroutine(GameManager.instance.web.PareshPurchaseEnumerator
+        (gradeId, subscriptatipId, PlayerPrefs.GetInt("cp"), couppon, "https://apiv2.learnapp.example/api/Financial/PareshPurchase?", purchaseCallback, errorText));
         yield return new WaitUntil(() => isDone == true);
         edame.interactable = true;
         // Set before the scene change because GameManager persists and the next scene can read it.

@@ -223,7 +223,7 @@ public class UserData : MonoBehaviour
     /// Loads the profile. A reply with gradeId stores it as the current grade in memory and in
     /// PlayerPrefs; any other reply just ends the wait.
     /// </summary>
-    IEnumerator editProfEnumerator()
+    IEnumerator loadProfileEnumerator()
     {
         bool isDone = false;
         System.Action<string> callback = (saveinfo) =>

@@ -19,8 +19,6 @@ public class Web : MonoBehaviour
 {
     public IEnumerator GetAppVersion(Action<string> callback, string url, TMP_Text error, GameObject newVersion)
     {
-        WWWForm form = new WWWForm();
-
         using UnityWebRequest www = UnityWebRequest.Get(url);
         www.SetRequestHeader("Content-Type", "application/json");
         Debug.Log(www.url);
@@ -80,8 +78,6 @@ public class Web : MonoBehaviour
         string sms,
         Action<string> callback)
     {
-        WWWForm form = new WWWForm();
-
         // Values are joined without URL escaping, so sms must end with ? or & and no value may
         // hold & or =.
         string url = $"Mobile={mobile}&Code={code}&DeviceName={deviceName}&OS={OS}&ScreenSize={ScreenSize}";
@@ -102,12 +98,10 @@ public class Web : MonoBehaviour
     }
     public IEnumerator GetGradeInfos(string gradeid, int Category, string gradeUrl, Action<string> callback, TMP_Text error)
     {
-        WWWForm form = new WWWForm();
-
         // gradeUrl must end with ? or &. For example, gradeid "5" and Category 2 append
         // "gradeId=5&Categoryid=2".
-        string respons = $"gradeId={gradeid}&Categoryid={Category}";
-        using UnityWebRequest www = UnityWebRequest.Get(gradeUrl + respons);
+        string query = $"gradeId={gradeid}&Categoryid={Category}";
+        using UnityWebRequest www = UnityWebRequest.Get(gradeUrl + query);
         // Reads the token stored under the "auth" PlayerPrefs key. A missing key gives an empty
         // string and the header "Bearer ".
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
@@ -127,11 +121,10 @@ public class Web : MonoBehaviour
             callback.Invoke(www.downloadHandler.text);
         }
     }
-    public IEnumerator GetSkillInfos(string skillId, string gradeUrl, Action<string> callback, TMP_Text error)
+    public IEnumerator GetSkillInfos(string skillId, string skillUrl, Action<string> callback, TMP_Text error)
     {
-        WWWForm form = new WWWForm();
-        string respons = $"SKillID={ skillId}";
-        using UnityWebRequest www = UnityWebRequest.Get(gradeUrl + respons);
+        string query = $"SKillID={ skillId}";
+        using UnityWebRequest www = UnityWebRequest.Get(skillUrl + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
         Debug.Log(www.url);
@@ -153,11 +146,10 @@ public class Web : MonoBehaviour
     /// <summary>
     /// Same request as GetSkillInfos, but any error display is left to the caller.
     /// </summary>
-    public IEnumerator GetTimEnumerator(string skillId, string gradeUrl, Action<string> callback)
+    public IEnumerator GetTimEnumerator(string skillId, string skillUrl, Action<string> callback)
     {
-        WWWForm form = new WWWForm();
-        string respons = $"SKillID={ skillId}";
-        using UnityWebRequest www = UnityWebRequest.Get(gradeUrl + respons);
+        string query = $"SKillID={ skillId}";
+        using UnityWebRequest www = UnityWebRequest.Get(skillUrl + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
         Debug.Log(www.url);
@@ -173,11 +165,10 @@ public class Web : MonoBehaviour
         }
     }
 
-    public IEnumerator GetSubscriptionType(int gradeid, int categoryId, string gradeUrl, Action<string> callback, TMP_Text error)
+    public IEnumerator GetSubscriptionType(int gradeid, int categoryId, string subscriptionUrl, Action<string> callback, TMP_Text error)
     {
-        WWWForm form = new WWWForm();
-        string respons = $"Gradeid={gradeid}&CategoryID={categoryId}";
-        using UnityWebRequest www = UnityWebRequest.Get(gradeUrl + respons);
+        string query = $"Gradeid={gradeid}&CategoryID={categoryId}";
+        using UnityWebRequest www = UnityWebRequest.Get(subscriptionUrl + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
         Debug.Log(www.url);
@@ -198,7 +189,7 @@ public class Web : MonoBehaviour
         }
     }
 
-    public IEnumerator PareshPurchas(
+    public IEnumerator PareshPurchaseEnumerator(
          int gradeid,
          int subscription,
          int categoryId,
@@ -211,18 +202,18 @@ public class Web : MonoBehaviour
         WWWForm form = new WWWForm();
         // The coupon pair is added only when CouponCode is non-empty. A null CouponCode throws on
         // .Length below.
-        string respons = $"Gradeid={gradeid}&subscriptiontypeid={subscription}&CouponCode={CouponCode}&IsCallFromWebSite=false&GradeCategoryId={categoryId}";
-        string respons1 = $"Gradeid={gradeid}&subscriptiontypeid={subscription}&IsCallFromWebSite=false&GradeCategoryId={categoryId}";
+        string withCoupon = $"Gradeid={gradeid}&subscriptiontypeid={subscription}&CouponCode={CouponCode}&IsCallFromWebSite=false&GradeCategoryId={categoryId}";
+        string withoutCoupon = $"Gradeid={gradeid}&subscriptiontypeid={subscription}&IsCallFromWebSite=false&GradeCategoryId={categoryId}";
         string query = "";
-        Debug.Log(respons);
+        Debug.Log(withCoupon);
 
         if (CouponCode.Length > 0)
         {
-            query = respons;
+            query = withCoupon;
         }
         else
         {
-            query = respons1;
+            query = withoutCoupon;
         }
         using UnityWebRequest www = UnityWebRequest.Post(pareshPurchaseUrl + query, form);
         // The token comes from userdata.auth, not from the "auth" PlayerPrefs key that the other
@@ -245,11 +236,10 @@ public class Web : MonoBehaviour
     }
 
 
-    public IEnumerator IsPaymentOk(string atority, string isPaymenUrl, Action<string> callback)
+    public IEnumerator IsPaymentOk(string authority, string isPaymentUrl, Action<string> callback)
     {
-        WWWForm form = new WWWForm();
-        string res = $"authority={atority}";
-        using UnityWebRequest www = UnityWebRequest.Get(isPaymenUrl + res);
+        string query = $"authority={authority}";
+        using UnityWebRequest www = UnityWebRequest.Get(isPaymentUrl + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
         Debug.Log(www.url);
@@ -270,7 +260,6 @@ public class Web : MonoBehaviour
     /// </summary>
     public IEnumerator PayeHayeKharid(string kharidarishode, Action<string> callback, TMP_Text error)
     {
-        WWWForm form = new WWWForm();
         using UnityWebRequest www = UnityWebRequest.Get(kharidarishode);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
@@ -298,7 +287,6 @@ public class Web : MonoBehaviour
         Action<string> callback,
            TMP_Text error)
     {
-        WWWForm form = new WWWForm();
         string query = $"SubscriptionTypeId={SubsCription}&CouponCode={couponCode}";
         using UnityWebRequest www = UnityWebRequest.Get(urlCoupon + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
@@ -323,7 +311,6 @@ public class Web : MonoBehaviour
     public IEnumerator UserProfile(string userProf,
             Action<string> callback)
     {
-        WWWForm form = new WWWForm();
         using UnityWebRequest www = UnityWebRequest.Get(userProf);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
@@ -340,7 +327,7 @@ public class Web : MonoBehaviour
         }
     }
 
-    public IEnumerator SvaeProfFirstEnumerator(
+    public IEnumerator SaveProfileEnumerator(
         string Mobile,
         string firstName,
         string lastName,
@@ -379,7 +366,6 @@ public class Web : MonoBehaviour
     }
     public IEnumerator GetVideoById(string videoId, string Url, Action<string> callback)
     {
-        WWWForm form = new WWWForm();
         string query = $"videoId={videoId}";
         using UnityWebRequest www = UnityWebRequest.Get(Url + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
@@ -399,7 +385,6 @@ public class Web : MonoBehaviour
     }
     public IEnumerator GetVideoTutorial(string Url, Action<string> callback)
     {
-        WWWForm form = new WWWForm();
         using UnityWebRequest www = UnityWebRequest.Get(Url);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
@@ -418,7 +403,6 @@ public class Web : MonoBehaviour
     }
     public IEnumerator GetVideoByIdBook(int idBook, string Url, Action<string> callback)
     {
-        WWWForm form = new WWWForm();
         string query = $"bookid={idBook}";
         using UnityWebRequest www = UnityWebRequest.Get(Url + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
@@ -439,11 +423,10 @@ public class Web : MonoBehaviour
 
     public IEnumerator GetGrade(int categoryId, string GetGradeUrl, Action<string> callback)
     {
-        WWWForm form = new WWWForm();
         // This starts with &, so GetGradeUrl must end with ? or an existing query. A base ending
         // in "?a=1" gives "?a=1&Categoryid=3".
-        string respons = $"&Categoryid={categoryId}";
-        using UnityWebRequest www = UnityWebRequest.Get(GetGradeUrl + respons);
+        string query = $"&Categoryid={categoryId}";
+        using UnityWebRequest www = UnityWebRequest.Get(GetGradeUrl + query);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
         Debug.Log(www.url);
@@ -459,10 +442,9 @@ public class Web : MonoBehaviour
             callback.Invoke(www.downloadHandler.text);
         }
     }
-    public IEnumerator GetSkill(string GetGradeUrl, Action<string> callback)
+    public IEnumerator GetSkill(string skillsUrl, Action<string> callback)
     {
-        WWWForm form = new WWWForm();
-        using UnityWebRequest www = UnityWebRequest.Get(GetGradeUrl);
+        using UnityWebRequest www = UnityWebRequest.Get(skillsUrl);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
         Debug.Log(www.url);
@@ -480,10 +462,10 @@ public class Web : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, this returns true only when validation reported no SslPolicyErrors. The
-    /// signature matches RemoteCertificateValidationCallback.
+    /// Returns true only when validation reported no SslPolicyErrors. The signature matches
+    /// RemoteCertificateValidationCallback.
     /// </summary>
-    public bool AcceptAllCertifications(
+    public bool ValidateCertificate(
   object sender,
   X509Certificate certification,
   X509Chain chain,
