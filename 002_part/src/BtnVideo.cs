@@ -58,20 +58,20 @@ public class BtnVideo : MonoBehaviour
 
         // The response is matched by substring. "Unauthorized" shows the account error, "videoUrl"
         // is parsed, and any other text shows the subscription panel.
-        System.Action<string> action = veryfi =>
+        System.Action<string> action = videoinfo =>
         {
-            if (veryfi.Contains("Unauthorized"))
+            if (videoinfo.Contains("Unauthorized"))
             {
                 GameManager.instance.loadingPanel.SetActive(true);
                 GameManager.instance.loadingPanel.GetComponent<NewVersion>().errorAcount.SetActive(true);
                 Debug.Log("sddsadsas");
             }
-            else if(veryfi.Contains("videoUrl"))
+            else if(videoinfo.Contains("videoUrl"))
             {
-                var dics = JSON.Parse(veryfi) as JSONObject;
-                Debug.Log(dics[0]);
+                var video = JSON.Parse(videoinfo) as JSONObject;
+                Debug.Log(video[0]);
                 // The first member of the response object is taken as the master playlist address.
-                videoUrl = dics[0];
+                videoUrl = video[0];
                 GameManager.instance.videourlPlay = videoUrl;
 
                 GameManager.instance.videoParse.playlistUrl = videoUrl;

@@ -9,7 +9,7 @@ using SimpleJSON;
 /// </summary>
 public class CodePanel : MonoBehaviour
 {
-    // COuntdown timer
+    // Countdown timer
 
     public Text timerTxt;
     public Button ersalCode;
@@ -44,10 +44,10 @@ public class CodePanel : MonoBehaviour
     /// Formats seconds as mm:ss; for example 125.4 gives "02:05".
     /// </summary>
     void DisplayTime(float timeToDisplay){
-        float minuts = Mathf.FloorToInt(timeToDisplay / 60);
+        float minutes = Mathf.FloorToInt(timeToDisplay / 60);
         float seconds = Mathf.FloorToInt(timeToDisplay % 60);
 
-        timerTxt.text = string.Format("{0:00}:{1:00}",minuts, seconds);
+        timerTxt.text = string.Format("{0:00}:{1:00}",minutes, seconds);
     }
    /// <summary>
    /// Disables resend and restarts the 120-second countdown.

@@ -145,13 +145,13 @@ public class DownloadAndSave : MonoBehaviour
     {
         Texture2D tex = img.texture;
         // The bytes are JPEG whatever extension the name carries.
-        byte[] pngData = tex.EncodeToJPG();
+        byte[] jpgData = tex.EncodeToJPG();
         if (!Directory.Exists(Application.persistentDataPath + "/paresh"))
         {
             Directory.CreateDirectory(Application.persistentDataPath + "/paresh");
         }
 
-        File.WriteAllBytes(Application.persistentDataPath + "/paresh/" + name, pngData);
+        File.WriteAllBytes(Application.persistentDataPath + "/paresh/" + name, jpgData);
         // The texture was only needed for encoding, so it is freed here to keep memory from
         // growing over many images.
         Destroy(tex);
@@ -197,13 +197,13 @@ public class DownloadAndSave : MonoBehaviour
     public void SaveFehrest(string name, Sprite img)
     {
         Texture2D tex = img.texture;
-        byte[] pngData = tex.EncodeToJPG();
+        byte[] jpgData = tex.EncodeToJPG();
         if (!Directory.Exists(Application.persistentDataPath + "/paresh"))
         {
             Directory.CreateDirectory(Application.persistentDataPath + "/paresh");
         }
 
-        File.WriteAllBytes(Application.persistentDataPath + "/paresh/" + name, pngData);
+        File.WriteAllBytes(Application.persistentDataPath + "/paresh/" + name, jpgData);
         Destroy(tex);
         Debug.Log("done");
         imageDownloadDown++;

@@ -6,7 +6,6 @@ using SimpleJSON;
 using System.Linq;
 using TMPro;
 using System;
-using System.Linq;
 /// <summary>
 /// Loads the skill categories and their sub-skills into skills, then opens the category view.
 /// </summary>
@@ -20,16 +19,16 @@ public class GetSkill : MonoBehaviour
     {
         // Cleared so that repeated calls do not duplicate entries.
         skills.Clear();
-        StartCoroutine(GetGrade());
+        StartCoroutine(GetSkills());
     }
 
 
-    public IEnumerator GetGrade()
+    public IEnumerator GetSkills()
     {
         bool isDone = false;
-        System.Action<string> callback = (getgradeinfoinfo) =>
+        System.Action<string> callback = (skillsinfo) =>
                 {
-            if (getgradeinfoinfo.Contains("Unauthorized"))
+            if (skillsinfo.Contains("Unauthorized"))
             {
                 GameManager.instance.loadingPanel.SetActive(true);
                 GameManager.instance.loadingPanel.GetComponent<NewVersion>().errorAcount.SetActive(true);
@@ -37,22 +36,22 @@ public class GetSkill : MonoBehaviour
             }
                     // Parsing still runs after an Unauthorized reply, and the wait ends either
                     // way.
-                    var getgradeinfo = JSON.Parse(getgradeinfoinfo) as JSONArray;
-                    if (getgradeinfoinfo.Contains("skillID"))
+                    var skillsData = JSON.Parse(skillsinfo) as JSONArray;
+                    if (skillsinfo.Contains("skillID"))
                     {
-                        for (int i = 0; i < getgradeinfo.Count; i++)
+                        for (int i = 0; i < skillsData.Count; i++)
                         {
                             List<SubSetSkill> subSet = new List<SubSetSkill>();
                             Skill skillItem;
                             // Each entry's third field holds its sub-skills. Their first four
                             // fields go to SubSetSkill by position, so the server's field order
                             // matters.
-                            for (int j = 0; j < getgradeinfo[i][2].Count; j++)
+                            for (int j = 0; j < skillsData[i][2].Count; j++)
                             {
-                                skill = new SubSetSkill(getgradeinfo[i][2][j][0], getgradeinfo[i][2][j][1], getgradeinfo[i][2][j][2], getgradeinfo[i][2][j][3]);
+                                skill = new SubSetSkill(skillsData[i][2][j][0], skillsData[i][2][j][1], skillsData[i][2][j][2], skillsData[i][2][j][3]);
                                 subSet.Add(skill);
                             }
-                            skillItem = new Skill(getgradeinfo[i]["skillName"], subSet, getgradeinfo[i]["skillID"]);
+                            skillItem = new Skill(skillsData[i]["skillName"], subSet, skillsData[i]["skillID"]);
                             skills.Add(skillItem);
                         }
                     }

@@ -61,45 +61,45 @@ public class GradeInfos : MonoBehaviour
 
             if (getgrade.Contains("GradeName"))
             {
-                var me = JSON.Parse(getgrade) as JSONArray;
+                var grades = JSON.Parse(getgrade) as JSONArray;
                 // Only the first element of the array is read; further entries in the reply are
                 // ignored.
-                if (me.Count > 0)
+                if (grades.Count > 0)
                 {
 
-                    paye.name = me[0]["GradeName"];
-                    for (int i = 0; i < me[0]["Books"].Count; i++)
+                    paye.name = grades[0]["GradeName"];
+                    for (int i = 0; i < grades[0]["Books"].Count; i++)
                     {
                         // count adds one per book and one per chapter, and it becomes
                         // AllImageCount. Example: two books with 3 and 4 chapters give 2 + 7 = 9.
                         count++;
-                        var chapter = new List<FaslOfBooks>(me[0]["Books"][i]["BookChapters"].Count);
-                        for (int j = 0; j < me[0]["Books"][i]["BookChapters"].Count; j++)
+                        var chapters = new List<FaslOfBooks>(grades[0]["Books"][i]["BookChapters"].Count);
+                        for (int j = 0; j < grades[0]["Books"][i]["BookChapters"].Count; j++)
                         {
-                            string namechapter = me[0]["Books"][i]["BookChapters"][j]["ChapterName"];
+                            string namechapter = grades[0]["Books"][i]["BookChapters"][j]["ChapterName"];
                             // Only chapter names go through faConvert before they are stored.
                             namechapter = namechapter.faConvert();
-                            string chapterUrl = me[0]["Books"][i]["BookChapters"][j]["ChapterImageUrl"];
-                            string chapterSaveImgName = me[0]["Books"][i]["BookChapters"][j]["ChapterSaveImageName"];
+                            string chapterUrl = grades[0]["Books"][i]["BookChapters"][j]["ChapterImageUrl"];
+                            string chapterSaveImgName = grades[0]["Books"][i]["BookChapters"][j]["ChapterSaveImageName"];
                             count++;
-                            var videoslist = new List<Video>(me[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count);
-                            for (int q = 0; q < me[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count; q++)
+                            var videoslist = new List<Video>(grades[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count);
+                            for (int q = 0; q < grades[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count; q++)
                             {
-                                var video = new Video(me[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["VideoName"], me[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["VideoURL"], me[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["duration"], me[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["VideoID"], me[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["IsFree"]);
+                                var video = new Video(grades[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["VideoName"], grades[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["VideoURL"], grades[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["duration"], grades[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["VideoID"], grades[0]["Books"][i]["BookChapters"][j]["PareshVideos"][q]["IsFree"]);
                                 videoslist.Add(video);
                             }
                             fasl = new FaslOfBooks(namechapter, chapterUrl, chapterSaveImgName, videoslist);
 
 
-                            chapter.Add(fasl);
+                            chapters.Add(fasl);
 
                         }
 
-                        tempbook = new Book((int)me[0]["Books"][i]["BookID"], me[0]["Books"][i]["BookName"], chapter, me[0]["Books"][i]["BookImageURL"], me[0]["Books"][i]["IndexImageURL"], me[0]["Books"][i]["SaveImageName"]);
+                        tempbook = new Book((int)grades[0]["Books"][i]["BookID"], grades[0]["Books"][i]["BookName"], chapters, grades[0]["Books"][i]["BookImageURL"], grades[0]["Books"][i]["IndexImageURL"], grades[0]["Books"][i]["SaveImageName"]);
                         paye.books.Add(tempbook);
 
                     }
-                    Debug.Log((int)me[0]["Books"].Count);
+                    Debug.Log((int)grades[0]["Books"].Count);
                     paye.AllImageCount = count;
                     // Published to the rest of the app only after every book has been added.
                     GameManager.instance.payeTahsili = paye;

@@ -80,9 +80,9 @@ public class JeldMediaPlayer : MonoBehaviour
     IEnumerator GetVideoByIdBook()
     {
         bool isDone = false;
-        System.Action<string> callback = (veryfi) =>
+        System.Action<string> callback = (coverinfo) =>
           {
-              if (veryfi.Contains("Unauthorized"))
+              if (coverinfo.Contains("Unauthorized"))
               {
                   GameManager.instance.loadingPanel.SetActive(true);
                   GameManager.instance.loadingPanel.GetComponent<NewVersion>().errorAcount.SetActive(true);
@@ -90,12 +90,12 @@ public class JeldMediaPlayer : MonoBehaviour
               }
               else
               {
-                  if (veryfi.Contains("coverVideoUrl"))
+                  if (coverinfo.Contains("coverVideoUrl"))
                   {
-                      var gradeId = JSON.Parse(veryfi) as JSONArray;
+                      var covers = JSON.Parse(coverinfo) as JSONArray;
 
                       // The first value of the first array entry is taken as the video URL.
-                      mediaPathVideo = gradeId[0][0];
+                      mediaPathVideo = covers[0][0];
                   }
 
               }

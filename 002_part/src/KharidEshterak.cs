@@ -76,19 +76,19 @@ public class KharidEshterak : MonoBehaviour
     public IEnumerator GetSubs()
     {
         bool isDone = false;
-        Action<string> callback = (supcry) =>
+        Action<string> callback = (subscriptions) =>
         {
 
             // isDone stays false on this path, so the lines after the WaitUntil do not run and
             // Edame stays disabled.
-            if (supcry.Contains("Unauthorized"))
+            if (subscriptions.Contains("Unauthorized"))
             {
                 GameManager.instance.loadingPanel.SetActive(true);
                 GameManager.instance.loadingPanel.GetComponent<NewVersion>().errorAcount.SetActive(true);
                 Debug.Log("sddsadsas");
                 return;
             }
-            JSONArray data = JSONNode.Parse(supcry) as JSONArray;
+            JSONArray data = JSONNode.Parse(subscriptions) as JSONArray;
             if (data.Count > 0)
             {
                 pay.select.Clear();

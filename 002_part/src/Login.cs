@@ -59,7 +59,7 @@ public class Login : MonoBehaviour
 
     public void SabteCode()
     {
-        StartCoroutine(veryfiNumber());
+        StartCoroutine(verifyNumber());
         codeBtn.interactable = false;
 
     }
@@ -103,22 +103,22 @@ public class Login : MonoBehaviour
     /// "1080x2340"). A 1301 reply enables the button again and shows the wrong-code error; any
     /// other reply without a token only enables the button.
     /// </summary>
-    public IEnumerator veryfiNumber()
+    public IEnumerator verifyNumber()
     {
 
 
 
         bool isDone = false;
-        System.Action<string> callback = (veryfi) =>
+        System.Action<string> callback = (verifyinfo) =>
         {
-            var verifyNum = JSON.Parse(veryfi) as JSONObject;
-            if (veryfi.Contains("authenticationToken"))
+            var verifyNum = JSON.Parse(verifyinfo) as JSONObject;
+            if (verifyinfo.Contains("authenticationToken"))
             {
                 // The first value of the reply is stored as the auth token used by later requests.
                 auth = verifyNum[0];
                 isDone = true;
             }
-            else if (veryfi.Contains("1301"))
+            else if (verifyinfo.Contains("1301"))
             {
                 codeBtn.interactable = true;
                 erCode.SetActive(true);

@@ -45,7 +45,7 @@ public class MaharatItems : MonoBehaviour
             // alongside the new ones.
             paye.books.Clear();
             paye.name = "";
-             StartCoroutine(GetGradeInfos(id.ToString()));
+             StartCoroutine(GetSkillInfos(id.ToString()));
         }
         else if (animator.GetBool("click") == true)
         {
@@ -66,19 +66,19 @@ public class MaharatItems : MonoBehaviour
     /// <summary>
     /// Waits for the service callback, then spawns one SkillsType row per book in paye.
     /// </summary>
-    public IEnumerator GetGradeInfos(string grade)
+    public IEnumerator GetSkillInfos(string grade)
     {
         bool isDone = false;
         errorText.text = "در حال دریافت";
         errorText.color = Color.blue;
         // A reply without "GradeName" still sets isDone, so the wait below ends with no books and
         // no rows are built.
-        Action<string> response = getgrade =>
+        Action<string> response = skillinfo =>
         {
-            if (getgrade.Contains("GradeName"))
+            if (skillinfo.Contains("GradeName"))
             {
 
-                var allData = SimpleJSON.JSON.Parse(getgrade) as SimpleJSON.JSONArray;
+                var allData = SimpleJSON.JSON.Parse(skillinfo) as SimpleJSON.JSONArray;
                 if (allData.Count > 0)
                 {
                     // Only the first element of the returned array is read; any further elements
@@ -87,26 +87,26 @@ public class MaharatItems : MonoBehaviour
 
                     for (int i = 0; i < allData[0]["Books"].Count; i++)
                     {
-                        List<FaslOfBooks> temOftFasl = new List<FaslOfBooks>(allData[0]["Books"][i]["BookChapters"].Count);
+                        List<FaslOfBooks> chapters = new List<FaslOfBooks>(allData[0]["Books"][i]["BookChapters"].Count);
                         for (int j = 0; j < allData[0]["Books"][i]["BookChapters"].Count; j++)
                         {
 
                             string chapterName = Fa.faConvert((string)allData[0]["Books"][i]["BookChapters"][j]["ChapterName"]);
                             string imageUrl = (string)allData[0]["Books"][i]["BookChapters"][j]["ChapterImageUrl"];
                             string imagesavename = (string)allData[0]["Books"][i]["BookChapters"][j]["ChapterSaveImageName"];
-                            List<Video> a = new List<Video>(allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count);
+                            List<Video> videos = new List<Video>(allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count);
                             for (int k = 0; k < allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count; k++)
                             {
-                                Video videos = new Video((string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoName"],
+                                Video video = new Video((string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoName"],
                                (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoURL"],
                                (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["duration"], (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoID"], (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["IsFree"]);
-                                a.Add(videos);
+                                videos.Add(video);
                             }
-                            fasl = new FaslOfBooks(chapterName, imageUrl, imagesavename, a);
-                            temOftFasl.Add(fasl);
+                            fasl = new FaslOfBooks(chapterName, imageUrl, imagesavename, videos);
+                            chapters.Add(fasl);
 
                         }
-                        tempbook = new Book((int)allData[0]["Books"][i]["BookID"], (string)allData[0]["Books"][i]["BookName"], temOftFasl, (string)allData[0]["Books"][i]["BookImageURL"], (string)allData[0]["Books"][i]["IndexImageURL"],(string)allData[0]["Books"][i]["SaveImageName"]);
+                        tempbook = new Book((int)allData[0]["Books"][i]["BookID"], (string)allData[0]["Books"][i]["BookName"], chapters, (string)allData[0]["Books"][i]["BookImageURL"], (string)allData[0]["Books"][i]["IndexImageURL"],(string)allData[0]["Books"][i]["SaveImageName"]);
                         paye.books.Add(tempbook);
                         Debug.Log(GameManager.instance.SkillPayeTahsili.skills.Find((Skill skill) => skill.id == id).subSkill.FindIndex((SubSetSkill c) => c.skillId == paye.books[i].bookId));
                     }
@@ -127,12 +127,12 @@ public class MaharatItems : MonoBehaviour
 
         for (int i = 0; i < paye.books.Count; i++)
         {
-            SkillsType ojVideo = Instantiate(videoItems, Lesson.transform).GetComponent<SkillsType>();
-            ojVideo.name.text = Fa.faConvert(paye.books[i].name);
-            ojVideo.urlImageJeld = paye.books[i].ImageBookJeld;
-            ojVideo.VideoGameObject = AllVideo;
-            ojVideo.book = paye.books[i];
-            ojVideo.id = paye.books[i].bookId;
+            SkillsType row = Instantiate(videoItems, Lesson.transform).GetComponent<SkillsType>();
+            row.name.text = Fa.faConvert(paye.books[i].name);
+            row.urlImageJeld = paye.books[i].ImageBookJeld;
+            row.VideoGameObject = AllVideo;
+            row.book = paye.books[i];
+            row.id = paye.books[i].bookId;
             // The grade is stored under "grade", the same PlayerPrefs key that MainMenuBtn and
             // PayMents write.
             GameManager.instance.userdata.grade = id.ToString();
@@ -143,11 +143,11 @@ public class MaharatItems : MonoBehaviour
             {
                 if (paye.books[i].bookId == NameOfKharid[j].skillId)
                 {
-                    ojVideo.BuyImage.SetActive(true);
+                    row.BuyImage.SetActive(true);
                 }
             }
-            StartCoroutine(downloadimage(ojVideo));
-            StopCoroutine(downloadimage(ojVideo));
+            StartCoroutine(downloadimage(row));
+            StopCoroutine(downloadimage(row));
         }
 
         Lesson.SetActive(true);

@@ -60,7 +60,7 @@ public class NewVersion : MonoBehaviour
     /// </summary>
     public void LogOut()
     {
-        StartCoroutine(LoginUser());
+        StartCoroutine(LogoutUser());
     }
 
     public void OpenLantaVanSite()
@@ -87,12 +87,12 @@ public class NewVersion : MonoBehaviour
         }
     }
 
-    IEnumerator LoginUser()
+    IEnumerator LogoutUser()
     {
         bool isDone = false;
-        System.Action<string> callback = (registerinfo) =>
+        System.Action<string> callback = (logoutinfo) =>
         {
-            var RegisterInfo = JSON.Parse(registerinfo);
+            var logoutReply = JSON.Parse(logoutinfo);
             // Any reply, a network error included, ends the wait; the body is not checked.
             isDone = true;
 
@@ -108,10 +108,10 @@ public class NewVersion : MonoBehaviour
     /// Posts an empty form. On a network error the error message goes to the callback in place of a
     /// body.
     /// </summary>
-    public IEnumerator LogOut(string register_requesturl, System.Action<string> callback)
+    public IEnumerator LogOut(string logoutUrl, System.Action<string> callback)
     {
         WWWForm form = new WWWForm();
-        using (UnityWebRequest www = UnityWebRequest.Post(register_requesturl, form))
+        using (UnityWebRequest www = UnityWebRequest.Post(logoutUrl, form))
         {
 
             yield return www.SendWebRequest();

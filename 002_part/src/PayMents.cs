@@ -53,15 +53,15 @@ public class PayMents : MonoBehaviour
     public IEnumerator IsPayment()
     {
         bool isDone = false;
-        System.Action<string> response = getgrade =>
+        System.Action<string> response = paymentinfo =>
         {
             // "true" in the reply ends the wait. "false" clears darhalePardakht, which stops
             // further polling from Update.
-            if (getgrade.Contains("true"))
+            if (paymentinfo.Contains("true"))
             {
                 isDone = true;
             }
-            if (getgrade.Contains("false"))
+            if (paymentinfo.Contains("false"))
             {
                 GameManager.instance.darhalePardakht = false;
             }

@@ -26,7 +26,7 @@ public class ProfileManager : MonoBehaviour
     /// </summary>
     public void ClickLogOut()
     {
-        StartCoroutine(LoginUser());
+        StartCoroutine(LogoutUser());
     }
 
     public void ClickItems(GameObject fieldsProf)
@@ -35,17 +35,17 @@ public class ProfileManager : MonoBehaviour
         fieldsProf.SetActive(true);
     }
 
-    IEnumerator LoginUser()
+    IEnumerator LogoutUser()
     {
         bool isDone = false;
-        Action<string> response = registerinfo =>
+        Action<string> response = logoutinfo =>
         {
             // The reply is parsed but not used. Any reply, including error text, ends the wait, so
             // local data is cleared either way.
-            var allData = SimpleJSON.JSON.Parse(registerinfo);
+            var allData = SimpleJSON.JSON.Parse(logoutinfo);
             isDone = true;
         };
-        StartCoroutine(Register_request("https://apiv2.learnhub.example/api/Account/Logout", response));
+        StartCoroutine(LogOut("https://apiv2.learnhub.example/api/Account/Logout", response));
 
         yield return new WaitUntil(() => isDone == true);
         RestartPlayerData();
@@ -66,11 +66,11 @@ public class ProfileManager : MonoBehaviour
         PlayerPrefs.SetString("entekhabPaye", "true");
     }
 
-    public IEnumerator Register_request(string register_requesturl, Action<string> callback)
+    public IEnumerator LogOut(string logoutUrl, Action<string> callback)
     {
         // The form is empty, so the POST carries no fields.
         WWWForm form = new WWWForm();
-        using (UnityWebRequest www = UnityWebRequest.Post(register_requesturl, form))
+        using (UnityWebRequest www = UnityWebRequest.Post(logoutUrl, form))
         {
             yield return www.SendWebRequest();
             // Only network errors reach the callback as error text. An HTTP error status passes
