@@ -115,9 +115,9 @@ public class EditProfile : MonoBehaviour
             if (profileinfo.Contains("firstName"))
             {
                 JSONObject jsonObject = JSON.Parse(profileinfo) as JSONObject;
-                firstName.text = (string)jsonObject["firstName"];
-                lastName.text= (string)jsonObject["lastName"];
-                email.text= (string)jsonObject["email"];
+                firstName.text = jsonObject["firstName"];
+                lastName.text= jsonObject["lastName"];
+                email.text= jsonObject["email"];
                 isDone = true;
             }
             else

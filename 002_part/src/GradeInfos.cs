@@ -95,11 +95,11 @@ public class GradeInfos : MonoBehaviour
 
                         }
 
-                        tempbook = new Book((int)grades[0]["Books"][i]["BookID"], grades[0]["Books"][i]["BookName"], chapters, grades[0]["Books"][i]["BookImageURL"], grades[0]["Books"][i]["IndexImageURL"], grades[0]["Books"][i]["SaveImageName"]);
+                        tempbook = new Book(grades[0]["Books"][i]["BookID"], grades[0]["Books"][i]["BookName"], chapters, grades[0]["Books"][i]["BookImageURL"], grades[0]["Books"][i]["IndexImageURL"], grades[0]["Books"][i]["SaveImageName"]);
                         paye.books.Add(tempbook);
 
                     }
-                    Debug.Log((int)grades[0]["Books"].Count);
+                    Debug.Log(grades[0]["Books"].Count);
                     paye.AllImageCount = count;
                     // Published to the rest of the app only after every book has been added.
                     GameManager.instance.payeTahsili = paye;

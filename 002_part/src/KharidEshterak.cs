@@ -109,7 +109,7 @@ public class KharidEshterak : MonoBehaviour
                     {
                         PareshPurchase paresh = Instantiate(payMent, parentPayement.transform).GetComponent<PareshPurchase>();
                         paresh.payPanel = pay;
-                        int price = (int)data[i]["price"];
+                        int price = data[i]["price"];
                         // For example, 1500000 becomes "1,500,000" before digit conversion and
                         // reversal. The invariant culture keeps the comma separator on any device
                         // locale.
@@ -118,14 +118,14 @@ public class KharidEshterak : MonoBehaviour
                         paresh.price.text = farsiPrice + " ریال";
                         // ggheymat keeps the base price and gtotal the total. PareshPurchase
                         // copies them to GameManager's totalgheymat and gheymat respectively.
-                        paresh.ggheymat = (string)data[i]["price"];
+                        paresh.ggheymat = data[i]["price"];
                         paresh.imageOfOldPrice.SetActive(false);
-                        paresh.taxValue = (string)data[i]["taxSubscription"];
+                        paresh.taxValue = data[i]["taxSubscription"];
                         paresh.gradeId = gradeSelect;
-                        paresh.subscriptatipId = (int)data[i]["subscriptionTypeId"];
-                        paresh.subsCryption.text = (string)data[i]["subscriptionType"];
-                        paresh.subscrypt = (string)data[i]["subscriptionType"];
-                        int total = (int)data[i]["total"];
+                        paresh.subscriptatipId = data[i]["subscriptionTypeId"];
+                        paresh.subsCryption.text = data[i]["subscriptionType"];
+                        paresh.subscrypt = data[i]["subscriptionType"];
+                        int total = data[i]["total"];
                         farsiPrice = total.ToString("#,#", CultureInfo.InvariantCulture);
                         farsiPrice = GameManager.Reverse(faConvert(farsiPrice));
                         paresh.total = farsiPrice + " ریال";
@@ -156,10 +156,10 @@ public class KharidEshterak : MonoBehaviour
                     {
                         PareshPurchase paresh = Instantiate(nonePayment, parentPayement.transform).GetComponent<PareshPurchase>();
                         paresh.payPanel = pay;
-                        paresh.taxValue = (string)data[i]["taxSubscription"];
+                        paresh.taxValue = data[i]["taxSubscription"];
                         paresh.gradeId = gradeSelect;
-                        paresh.subscriptatipId = (int)data[i]["subscriptionTypeId"];
-                        paresh.subsCryption.text = (string)data[i]["subscriptionType"];
+                        paresh.subscriptatipId = data[i]["subscriptionTypeId"];
+                        paresh.subsCryption.text = data[i]["subscriptionType"];
 
                     }
                 }

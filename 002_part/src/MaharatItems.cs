@@ -83,7 +83,7 @@ public class MaharatItems : MonoBehaviour
                 {
                     // Only the first element of the returned array is read; any further elements
                     // are ignored.
-                    paye.name = (string)allData[0]["GradeName"];
+                    paye.name = allData[0]["GradeName"];
 
                     for (int i = 0; i < allData[0]["Books"].Count; i++)
                     {
@@ -91,22 +91,22 @@ public class MaharatItems : MonoBehaviour
                         for (int j = 0; j < allData[0]["Books"][i]["BookChapters"].Count; j++)
                         {
 
-                            string chapterName = Fa.faConvert((string)allData[0]["Books"][i]["BookChapters"][j]["ChapterName"]);
-                            string imageUrl = (string)allData[0]["Books"][i]["BookChapters"][j]["ChapterImageUrl"];
-                            string imagesavename = (string)allData[0]["Books"][i]["BookChapters"][j]["ChapterSaveImageName"];
+                            string chapterName = Fa.faConvert(allData[0]["Books"][i]["BookChapters"][j]["ChapterName"]);
+                            string imageUrl = allData[0]["Books"][i]["BookChapters"][j]["ChapterImageUrl"];
+                            string imagesavename = allData[0]["Books"][i]["BookChapters"][j]["ChapterSaveImageName"];
                             List<Video> videos = new List<Video>(allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count);
                             for (int k = 0; k < allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"].Count; k++)
                             {
-                                Video video = new Video((string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoName"],
-                               (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoURL"],
-                               (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["duration"], (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoID"], (string)allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["IsFree"]);
+                                Video video = new Video(allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoName"],
+                               allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoURL"],
+                               allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["duration"], allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["VideoID"], allData[0]["Books"][i]["BookChapters"][j]["PareshVideos"][k]["IsFree"]);
                                 videos.Add(video);
                             }
                             fasl = new FaslOfBooks(chapterName, imageUrl, imagesavename, videos);
                             chapters.Add(fasl);
 
                         }
-                        tempbook = new Book((int)allData[0]["Books"][i]["BookID"], (string)allData[0]["Books"][i]["BookName"], chapters, (string)allData[0]["Books"][i]["BookImageURL"], (string)allData[0]["Books"][i]["IndexImageURL"],(string)allData[0]["Books"][i]["SaveImageName"]);
+                        tempbook = new Book(allData[0]["Books"][i]["BookID"], allData[0]["Books"][i]["BookName"], chapters, allData[0]["Books"][i]["BookImageURL"], allData[0]["Books"][i]["IndexImageURL"],allData[0]["Books"][i]["SaveImageName"]);
                         paye.books.Add(tempbook);
                         Debug.Log(GameManager.instance.SkillPayeTahsili.skills.Find((Skill skill) => skill.id == id).subSkill.FindIndex((SubSetSkill c) => c.skillId == paye.books[i].bookId));
                     }

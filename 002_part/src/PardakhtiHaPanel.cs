@@ -62,17 +62,17 @@ public class PardakhtiHaPanel : MonoBehaviour
                       // first.
                       obj.transform.SetAsFirstSibling();
                       Pardakhtiha pardakht = obj.GetComponent<Pardakhtiha>();
-                      pardakht.susubscriptionTypeName.text = (string)data[i]["subscriptionTypeName"];
-                      pardakht.gradeName.text = (string)data[i]["gradeName"];
-                      int number = (int)data[i]["price"];
+                      pardakht.susubscriptionTypeName.text = data[i]["subscriptionTypeName"];
+                      pardakht.gradeName.text = data[i]["gradeName"];
+                      int number = data[i]["price"];
                       string farsinumber = number.ToString("#,#", CultureInfo.InvariantCulture);
                       // The price is digit-converted and then reversed, with no currency suffix.
                       // The date and time below are reversed first and then converted.
                       farsinumber = GameManager.Reverse(faConvert(farsinumber));
                       pardakht.price.text = farsinumber;
-                      pardakht.orderDate.text = faConvert(GameManager.Reverse((string)data[i]["orderDate"]));
-                      pardakht.orderTime.text = faConvert(GameManager.Reverse((string)data[i]["orderTime"]));
-                      pardakht.paymentstatus = (string)data[i]["paymentstatus"];
+                      pardakht.orderDate.text = faConvert(GameManager.Reverse(data[i]["orderDate"]));
+                      pardakht.orderTime.text = faConvert(GameManager.Reverse(data[i]["orderTime"]));
+                      pardakht.paymentstatus = data[i]["paymentstatus"];
                   }
 
                   isDone = true;

@@ -55,12 +55,12 @@ public class PayeHayeKharidariShodePanel : MonoBehaviour
                     payePrefabs.transform.SetAsFirstSibling();
                     PayeHayeKharidariShodeObject payeKharidClass = payePrefabs.GetComponent<PayeHayeKharidariShodeObject>();
 
-                    payeKharidClass.gradeName.text = (string)allData[i]["GradeName"];
+                    payeKharidClass.gradeName.text = allData[i]["GradeName"];
                     // DayRemain is shown with a fixed unit suffix appended.
                     payeKharidClass.dayRemain.text = (string)allData[i]["DayRemain"] + " روز";
                     // GradeID is kept as a string and handed on by EzafeEshterak.
-                    payeKharidClass.grade = (string)allData[i]["GradeID"];
-                };
+                    payeKharidClass.grade = allData[i]["GradeID"];
+                }
                 isDone = true;
             }
             else
