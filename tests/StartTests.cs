@@ -1,5 +1,6 @@
-// Jobs 1-5, 14, 15, 17 and 19 (issue 5) through FirstScene as the example builds it, and the rules
-// they rest on: the version check, the sign-in checks, the lock of the category tab, logout.
+// Start, sign-in, grade choice, main menu, footer, logout, help and links through FirstScene as the
+// example builds it, and the rules they rest on: the version check, the sign-in checks, the lock of
+// the category tab, logout.
 using System.Collections.Generic;
 using System.Net.Http;
 using RenderHeads.Media.AVProVideo;

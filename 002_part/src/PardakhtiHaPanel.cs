@@ -94,7 +94,6 @@ public class PardakhtiHaPanel : MonoBehaviour
     /// </summary>
     public IEnumerator ParDakhtiHaEnumerator(string kharidarishode, Action<string> callback, TMP_Text error)
     {
-        WWWForm form = new WWWForm();
         using UnityWebRequest www = UnityWebRequest.Get(kharidarishode);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
