@@ -1,6 +1,7 @@
 // Books, skills, videos, plans, payment, profile and AR through the category tab, purchase,
-// profile lists, payment and AR scenes as the example builds them (Content.cs), then the rules they rest on: plan and coupon
-// amounts, the cp switch, the quality choice, the player panel, Unauthorized replies, badges.
+// profile lists, payment and AR scenes as the example builds them (Content.cs), then the rules they
+// rest on: plan and coupon amounts, the cp switch, the quality choice, the player panel,
+// Unauthorized replies, badges.
 using System;
 using System.IO;
 using System.Linq;
