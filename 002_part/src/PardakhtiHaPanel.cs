@@ -19,7 +19,7 @@ public class PardakhtiHaPanel : MonoBehaviour
     public TMP_Text errorText;
     private void OnEnable()
     {
-        StartCoroutine(PayeKharidariShodEnumerator());
+        StartCoroutine(PardakhtihaListEnumerator());
     }
 
     private void OnDisable()
@@ -38,22 +38,22 @@ public class PardakhtiHaPanel : MonoBehaviour
 
     }
 
-    public IEnumerator PayeKharidariShodEnumerator()
+    public IEnumerator PardakhtihaListEnumerator()
     {
         bool isDone = false;
         errorText.gameObject.SetActive(true);
         errorText.text = "لطفا منتظر بمانید";
         errorText.color = Color.blue;
 
-        Action<string> callback = (paye) =>
+        Action<string> callback = (pardakhtinfo) =>
           {
               // Hidden before ParDakhtiHaEnumerator shows its error text, so a failure stays on screen.
               errorText.gameObject.SetActive(false);
               // Only a body containing "gradeName" is read as a list. Error text or an empty array
               // just ends the wait and adds no rows.
-              if (paye.Contains("gradeName"))
+              if (pardakhtinfo.Contains("gradeName"))
               {
-                  JSONArray data = JSONNode.Parse(paye) as JSONArray;
+                  JSONArray data = JSONNode.Parse(pardakhtinfo) as JSONArray;
                   for (int i = 0; i < data.Count; i++)
                   {
 
@@ -92,9 +92,9 @@ public class PardakhtiHaPanel : MonoBehaviour
     /// <summary>
     /// Sends the same request as Web.PayeHayeKharid.
     /// </summary>
-    public IEnumerator ParDakhtiHaEnumerator(string kharidarishode, Action<string> callback, TMP_Text error)
+    public IEnumerator ParDakhtiHaEnumerator(string paymentsUrl, Action<string> callback, TMP_Text error)
     {
-        using UnityWebRequest www = UnityWebRequest.Get(kharidarishode);
+        using UnityWebRequest www = UnityWebRequest.Get(paymentsUrl);
         www.SetRequestHeader("Authorization", "Bearer " + PlayerPrefs.GetString("auth"));
         yield return www.SendWebRequest();
         Debug.Log(www.url);
