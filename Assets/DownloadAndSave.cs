@@ -15,7 +15,6 @@ using UnityEngine.UI;
 public class DownloadAndSave : MonoBehaviour
 {
     public int imageDownloadDown = 0;
-    private Sprite image;
     public int aksdown =0;
     public Text setMaghtae;
     public int booksCount = 0;
